@@ -22,7 +22,7 @@ namespace ProductionLineControl
             VBox vbox = new VBox(false, 2);
 
             // 构建 URL
-            string url = "http://192.168.0.17:8888/#/kanban?lineCode=CX01&stationCode=GW01";
+            string url = (System.Environment.GetEnvironmentVariable("KANBAN_SERVER") ?? "http://192.168.0.17:8888") + "/#/kanban?lineCode=CX01&stationCode=GW01";
             logger.Info("网页Url:" + url + "获取成功！");
 
             // 创建 WebView 实例

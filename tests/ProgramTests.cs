@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -47,6 +48,22 @@ namespace ProductionLineControl.Tests
             Assert.Contains("应用程序开始启动！", logWhileOpen);
             Assert.Contains("网页Url:" + server + "/#/kanban?lineCode=CX01&stationCode=GW01获取成功！", logWhileOpen);
             Assert.Contains("应用程序启动成功！", logWhileOpen);
+        }
+
+        [Fact]
+        public void ShutdownButtonRunsShutdownCommand()
+        {
+            Environment.SetEnvironmentVariable("KANBAN_SERVER", "http://127.0.0.1:9");
+            Environment.SetEnvironmentVariable("PATH", Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs")) + ":" + Environment.GetEnvironmentVariable("PATH"));
+            File.Delete("sudo.log");
+            Application.Init();
+            var window = new MainWindow();
+
+            ((Box)window.Child).Children.OfType<Button>().Single(b => b.Label == "关机").Click();
+
+            bool ran = SpinWait.SpinUntil(() => File.Exists("sudo.log") && File.ReadAllText("sudo.log") == "shutdown -h now\n", 10000);
+            window.Destroy();
+            Assert.True(ran, "sudo.log does not hold the shutdown command");
         }
     }
 }
